@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayerObserver : MonoBehaviour {
+    public string report() {
+        return "Player at " + transform.position + ", facing " + transform.rotation.eulerAngles;
+    }
+}
