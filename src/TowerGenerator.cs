@@ -7,7 +7,7 @@ public class TowerGenerator : MonoBehaviour {
     TowerParameters p;
     PillarChoices pillars;
     SequencePriorityQueue queue;
-    float extentensionRatio;
+    float extensionRatio;
     int splitCount {
         get {
             return queue != null ? queue.Count - 1 : 0;
@@ -26,7 +26,7 @@ public class TowerGenerator : MonoBehaviour {
         queue = new SequencePriorityQueue();
 
 
-        extentensionRatio = 1.0f / Mathf.Tan(Mathf.Deg2Rad * (90 - (p.Angle.Max + p.Angle.Min) / 4));
+        extensionRatio = 1.0f / Mathf.Tan(Mathf.Deg2Rad * (90 - (p.Angle.Max + p.Angle.Min) / 4));
 
         p.Angle.Check("Angle");
         p.Slope.Check("Slope");
@@ -260,7 +260,7 @@ public class TowerGenerator : MonoBehaviour {
         return thickness / 2 + p.PathWidth / 2 + p.PillarSpace;
     }
     float DistanceToExtension(float distance) {
-        return distance * extentensionRatio;
+        return distance * extensionRatio;
     }
     Vector2 determineFreshPillarCoords(Vector2 origin, float angle, float shadowLength, float distance, bool isLeft) {
         // perpendicular line connecting across from path start is *shorter* than shadow
