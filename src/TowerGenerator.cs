@@ -226,7 +226,7 @@ public class TowerGenerator : MonoBehaviour {
         currPathCount++;
     }
     GameObject AddSegment(GameObject prefab, Vector3 position, Vector3 scale, Quaternion rotation, string name) {
-        GameObject cylinder = (GameObject)Instantiate(prefab, position, rotation);
+        GameObject cylinder = Instantiate(prefab, position, rotation);
         cylinder.transform.localScale = scale;
         cylinder.transform.parent = transform;
         cylinder.name = name;
@@ -239,7 +239,7 @@ public class TowerGenerator : MonoBehaviour {
         foreach (ToDoList p in lists) {
             while (!p.IsDone) {
                 Instantiator i = p.Next;
-                GameObject cylinder = (GameObject)Instantiate(i.Prefab, i.Position, i.Rotation);
+                GameObject cylinder = Instantiate(i.Prefab, i.Position, i.Rotation);
                 cylinder.transform.parent = i.Parent;
                 cylinder.name = i.Name;
             }
