@@ -128,18 +128,18 @@ public class TowerGenerator : MonoBehaviour {
 
         added.Visit(cur.GoingLeft);
     }
-    void buildPathToPillar(Pillar q, Sequence cur) {
+    void buildPathToPillar(Pillar pillar, Sequence cur) {
 
         // intensionality
         if (u.chance(p.DeviateChance)) cur.GoingLeft = !cur.GoingLeft;
 
         // extensionality
-        if (p.SmartTurns) cur.GoingLeft = q.RecommendDirection(cur.GoingLeft);
+        if (p.SmartTurns) cur.GoingLeft = pillar.RecommendDirection(cur.GoingLeft);
 
 
 
-        float distance = ThicknessToDistance(q.Thickness);
-        Vector2 relativePillar = q.Location - u.v2(cur.Pos);
+        float distance = ThicknessToDistance(pillar.Thickness);
+        Vector2 relativePillar = pillar.Location - u.v2(cur.Pos);
 
         float angle = u.vector2ToAngle(relativePillar);
         Vector2 source = nextToPillarCoords(Vector2.zero, angle, relativePillar.magnitude, distance, cur.GoingLeft);
@@ -149,8 +149,8 @@ public class TowerGenerator : MonoBehaviour {
         // Clamp Heights
         float flatsl = u.slopeToHeight(p.Slope.Min, shl);
         float steepsl = u.slopeToHeight(p.Slope.Max, shl);
-        float newBot = q.Bottom - cur.Pos.y;
-        float newTop = q.Maxtop - cur.Pos.y;
+        float newBot = pillar.Bottom - cur.Pos.y;
+        float newTop = pillar.Maxtop - cur.Pos.y;
 
         // Height of Endpoint (min)/(max)
         float flat = u.maxof(flatsl, newBot);
@@ -166,21 +166,21 @@ public class TowerGenerator : MonoBehaviour {
         Vector3 endpoint = cur.Pos + u.v3(source, slope);
 
         AddPathByEndpoints(cur.Pos, endpoint);
-        q.NewTop(slope + cur.Pos.y);
+        pillar.NewTop(slope + cur.Pos.y);
 
         cur.Pos = endpoint;
         cur.Angle = u.vector2ToAngle(source);
 
-        q.Visit(cur.GoingLeft);
+        pillar.Visit(cur.GoingLeft);
     }
-    void AddPathByEndpoints(Vector3 aa, Vector3 bb) {
+    void AddPathByEndpoints(Vector3 start, Vector3 end) {
 
         if (p.Endpoints) {
-            Instantiate(p.EndpointPrefab, aa, Quaternion.identity);
-            Instantiate(p.EndpointPrefab, bb, Quaternion.identity);
+            Instantiate(p.EndpointPrefab, start, Quaternion.identity);
+            Instantiate(p.EndpointPrefab, end, Quaternion.identity);
         }
 
-        Vector3 targetVec = aa - bb;
+        Vector3 targetVec = start - end;
         Vector2 flatTarget = new Vector2(targetVec.x, targetVec.z);
 
         float distance = targetVec.magnitude;
@@ -188,7 +188,7 @@ public class TowerGenerator : MonoBehaviour {
 
 
 
-        Vector3 middle = (aa + bb) / 2; // Position
+        Vector3 middle = (start + end) / 2; // Position
         float xrot = targetVec.x != 0 ? Mathf.Rad2Deg * Mathf.Atan(targetVec.z / targetVec.x)
                                       : 90; // z/x rotation
 
@@ -236,9 +236,9 @@ public class TowerGenerator : MonoBehaviour {
 
 
     void handleInstances(ToDoList[] lists) {
-        foreach (ToDoList p in lists) {
-            while (!p.IsDone) {
-                Instantiator i = p.Next;
+        foreach (ToDoList list in lists) {
+            while (!list.IsDone) {
+                Instantiator i = list.Next;
                 GameObject cylinder = Instantiate(i.Prefab, i.Position, i.Rotation);
                 cylinder.transform.parent = i.Parent;
                 cylinder.name = i.Name;
