@@ -75,9 +75,9 @@ public class PillarChoices {
     // The pillars that a path from cur can reach, as TowerGenerator.buildPathToPillar builds it.
     public List<Pillar> FindValid(Sequence cur) {
         List<Pillar> valids = new List<Pillar>();
-        foreach (Pillar q in pillars) {
-            float distance = q.Thickness / 2 + p.PathWidth / 2 + p.PillarSpace;
-            Vector2 relativePillar = q.Location - u.v2(cur.Pos);
+        foreach (Pillar pillar in pillars) {
+            float distance = pillar.Thickness / 2 + p.PathWidth / 2 + p.PillarSpace;
+            Vector2 relativePillar = pillar.Location - u.v2(cur.Pos);
             float d = relativePillar.magnitude;
             if (d <= distance) continue;
 
@@ -85,11 +85,11 @@ public class PillarChoices {
             float turn = ((u.vector2ToAngle(relativePillar) - cur.Angle) % 360 + 540) % 360 - 180;
             if (!cur.GoingLeft) turn = -turn;
 
-            float flat = u.maxof(u.slopeToHeight(p.Slope.Min, shl), q.Bottom - cur.Pos.y);
-            float steep = u.minof(u.slopeToHeight(p.Slope.Max, shl), q.Maxtop - cur.Pos.y);
+            float flat = u.maxof(u.slopeToHeight(p.Slope.Min, shl), pillar.Bottom - cur.Pos.y);
+            float steep = u.minof(u.slopeToHeight(p.Slope.Max, shl), pillar.Maxtop - cur.Pos.y);
 
             if (shl >= p.Shadow.Min && shl <= p.Shadow.Max && turn >= p.Angle.Min && turn <= p.Angle.Max && flat <= steep) {
-                valids.Add(q);
+                valids.Add(pillar);
             }
         }
         return valids;
@@ -97,10 +97,10 @@ public class PillarChoices {
     public ToDoList[] Decorate() {
         ToDoList[] lists = new ToDoList[pillars.Count];
         for (int i = 0; i < lists.Length; i++) {
-            Pillar q = pillars[i];
+            Pillar pillar = pillars[i];
             lists[i] = new ToDoList(new Instantiator {
-                Prefab = visual.CapPrefab, Position = u.v3(q.Location, q.Top), Rotation = Quaternion.identity,
-                Parent = q.Cylinder.transform, Name = "Cap"
+                Prefab = visual.CapPrefab, Position = u.v3(pillar.Location, pillar.Top), Rotation = Quaternion.identity,
+                Parent = pillar.Cylinder.transform, Name = "Cap"
             });
         }
         return lists;
